@@ -1,0 +1,46 @@
+using System;
+using System.Threading.Tasks;
+using API.DTOs;
+using API.Helpers;
+using API.Interfaces;
+using API.RequestParams;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Mvc;
+
+namespace API.Controllers;
+
+[AllowAnonymous]
+[Route("api/[controller]")]
+[ApiController]
+public class EventPROController : ControllerBase
+{
+    private readonly IEventPROService _eventService;
+
+    public EventPROController(IEventPROService eventService) 
+    {
+        _eventService = eventService;
+    }
+
+    [HttpPost]
+    [AllowAnonymous]
+    public async Task<IActionResult> Create([FromBody] EventPROSaveDto model)
+    {
+        try
+        {
+            var createdProvider = await _eventService.AddEventPROAsync(model);
+            return Ok(createdProvider);
+        }
+        catch (Exception ex)
+        {
+            return BadRequest("An error occurred while creating the Car: " + ex.Message);
+        }
+    }
+    
+    [HttpGet]
+    public async Task<ActionResult<PagedList<EventPRODto>>> GetAllEvents([FromQuery] EventPROParams contactParams)
+    {
+        var events = await _eventService.GetAllEvents(contactParams);
+        return Ok(events);
+    }
+    
+}
