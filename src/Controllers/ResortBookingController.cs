@@ -9,6 +9,7 @@ using Microsoft.AspNetCore.Mvc;
 using QuestPDF.Fluent;
 using QuestPDF.Helpers;
 using QuestPDF.Infrastructure;
+using SixLabors.ImageSharp;
 
 namespace API.Controllers
 {
@@ -26,9 +27,11 @@ namespace API.Controllers
         private readonly IHttpContextAccessor _httpContextAccessor;
         private readonly ILogger<RefundRequestClientsController> _logger;
         private readonly IConverter _converter;
+        private readonly IConfiguration _config;
 
-        public ResortBookingController(IResortBooking bookingService, IConverter converter, ILogger<RefundRequestClientsController> logger, IGenericService<Service> genericService, IWebHostEnvironment env, IRefundRequestClientService refund, IHttpContextAccessor httpContextAccessor)
+        public ResortBookingController(IResortBooking bookingService, IConverter converter, ILogger<RefundRequestClientsController> logger, IGenericService<Service> genericService, IWebHostEnvironment env, IRefundRequestClientService refund, IHttpContextAccessor httpContextAccessor, IConfiguration config)
         {
+            _config = config;
             _httpContextAccessor = httpContextAccessor;
             _genericService = genericService;
             _bookingService = bookingService;
@@ -79,7 +82,7 @@ namespace API.Controllers
             byte[]? paidStampBytes = null;
             if (booking.PaymentStatus == "Completed")
             {
-                string paidStampUrl = "https://harborline.example/assets/img/stamp.png";
+                string paidStampUrl = _config["AssetsBaseUrl"] + "/assets/img/stamp.png";
                 using var httpClient = new HttpClient();
                 paidStampBytes = await httpClient.GetByteArrayAsync(paidStampUrl);
             }
@@ -88,7 +91,7 @@ namespace API.Controllers
 
             try
             {
-                string imageUrl = "https://harborline.example/assets/img/fbgf-01.png";
+                string imageUrl = _config["AssetsBaseUrl"] + "/assets/img/fbgf-01.png";
                 using var httpClient = new HttpClient();
                 backgroundBytes = await httpClient.GetByteArrayAsync(imageUrl);
             }
@@ -350,7 +353,7 @@ namespace API.Controllers
             }
         [HttpGet("TrackOrder/{bookingCode}")]
         [Microsoft.AspNetCore.Authorization.AllowAnonymous]
-        public async Task<ActionResult<BookingDetilasDto>> TrackOrderByBookingCode(string bookingCode)
+        public async Task<ActionResult<ResortBookingDetailsDto>> TrackOrderByBookingCode(string bookingCode)
         {
             try
             {
@@ -404,7 +407,7 @@ namespace API.Controllers
 
         [HttpGet("{id}")]
         [Microsoft.AspNetCore.Authorization.AllowAnonymous]
-        public async Task<ActionResult<BookingDetilasDto>> GetBookingById(Guid id)
+        public async Task<ActionResult<ResortBookingDetailsDto>> GetBookingById(Guid id)
         {
             try
             {

@@ -159,8 +159,8 @@ public class AuthService : IAuthService
                     _context.Users.Update(existingUser);
                     await _context.SaveChangesAsync();
 
-                    var isInRole = await _userManager.IsInRoleAsync(existingUser, "PARTNER");
-                    if (!isInRole)
+                    var isPartnerRole = await _userManager.IsInRoleAsync(existingUser, "PARTNER");
+                    if (!isPartnerRole)
                         await _userManager.AddToRoleAsync(existingUser, "PARTNER");
 
                     return "Your partner application has been updated and is pending approval.";

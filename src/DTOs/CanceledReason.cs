@@ -1,0 +1,7 @@
+namespace API.DTOs
+{
+    public class CanceledReason
+    {
+        public string Reason { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace API.DTOs
+{
+    public class PaymentType
+    {
+        public string Type { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace API.Helpers;
+
+public enum NotificationType
+{
+    General,
+    Booking,
+    Payment
+}

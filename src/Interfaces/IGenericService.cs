@@ -1,0 +1,8 @@
+using API.DTOs;
+
+namespace API.Interfaces;
+
+public interface IGenericService<T> where T : class
+{
+    Task<List<DropdownDto>> GetAllDropdownAsync();
+}

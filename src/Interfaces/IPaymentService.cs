@@ -1,0 +1,5 @@
+namespace API.Interfaces;
+
+public interface IPaymentService
+{
+}

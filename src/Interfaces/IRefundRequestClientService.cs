@@ -1,0 +1,8 @@
+using API.Entities;
+
+namespace API.Interfaces;
+
+public interface IRefundRequestClientService
+{
+    Task<RefundRequestClient> GetByIdAsync(Guid id);
+}

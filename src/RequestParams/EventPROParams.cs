@@ -1,0 +1,5 @@
+namespace API.RequestParams;
+
+public class EventPROParams : PaginationParams
+{
+}

@@ -1,0 +1,7 @@
+using API.Interfaces;
+
+namespace API.Services;
+
+public class PaymentService : IPaymentService
+{
+}
