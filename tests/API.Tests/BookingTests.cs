@@ -113,26 +113,27 @@ public class BookingTests : IClassFixture<ApiFactory>
     {
         var booking = await Book("Mona Hassan Ahmed", "2027-04-01T16:00:00", "2027-04-01T18:00:00", adults: 2, children: 1);
 
-        var (text, images) = await Invoice(booking.Id);
+        var (words, images) = await Invoice(booking.Id);
+        var text = string.Join(" ", words);
         foreach (var expected in new[] { "Mona Hassan", booking.InvoiceNo, "Sunset Cruise", "450.00" })
             Assert.Contains(expected, text);
-        Assert.Contains("Qty", text);
+        Assert.Contains("3", words);
         Assert.DoesNotContain("Collected By", text);
 
         await _factory.InDb(async db => { (await db.Bookings.FindAsync(booking.Id))!.PaymentStatus = "Completed"; await db.SaveChangesAsync(); });
-        var (paidText, paidImages) = await Invoice(booking.Id);
-        Assert.Contains("Collected By", paidText);
+        var (paidWords, paidImages) = await Invoice(booking.Id);
+        Assert.Contains("Collected By", string.Join(" ", paidWords));
         Assert.Equal(images + 1, paidImages);
 
         Assert.Equal(HttpStatusCode.NotFound, (await _client.GetAsync($"api/ResortBooking/{Guid.NewGuid()}/booking-invoice")).StatusCode);
     }
 
-    private async Task<(string Text, int Images)> Invoice(Guid id)
+    private async Task<(List<string> Words, int Images)> Invoice(Guid id)
     {
         var response = await _client.GetAsync($"api/ResortBooking/{id}/booking-invoice");
         Assert.Equal("application/pdf", response.Content.Headers.ContentType!.MediaType);
         using var pdf = PdfDocument.Open(await response.Content.ReadAsByteArrayAsync());
         var page = pdf.GetPage(1);
-        return (string.Join(" ", page.GetWords().Select(w => w.Text)), page.GetImages().Count());
+        return (page.GetWords().Select(w => w.Text).ToList(), page.GetImages().Count());
     }
 }
