@@ -80,7 +80,7 @@ namespace API.Controllers
             bool isPaid = booking.PaymentStatus?.ToLower() == "completed";
 
             byte[]? paidStampBytes = null;
-            if (booking.PaymentStatus == "Completed")
+            if (isPaid)
             {
                 string paidStampUrl = _config["AssetsBaseUrl"] + "/assets/img/stamp.png";
                 using var httpClient = new HttpClient();
@@ -257,6 +257,7 @@ namespace API.Controllers
                                             
                                         table.Cell().Element(CellStyleBodys).Text(qty.ToString()); 
                                         table.Cell().Element(CellStyleBodys).Text("0.00");
+                                        table.Cell().Element(CellStyleBodys).Text(total?.ToString("N2") ?? "0.00");
                                         
                                         table.Cell().ColumnSpan(4).Element(CellStyleBodys).AlignRight().Text("Total VAT").SemiBold(); 
                                         table.Cell().Element(CellStyleBodys).AlignRight().Text("0.00").SemiBold();
@@ -412,6 +413,10 @@ namespace API.Controllers
             try
             {
                 var booking = await _bookingService.GetBookingByIdAsync(id);
+                if (booking == null)
+                {
+                    return NotFound("Booking not found");
+                }
                 return Ok(booking);
             }
             catch (KeyNotFoundException ex)

@@ -123,6 +123,8 @@ public class AuthService : IAuthService
     {
         // Check if user exists
         var existingUser = await _userManager.FindByEmailAsync(dto.Email);
+        if (existingUser != null && !await _userManager.CheckPasswordAsync(existingUser, dto.Password))
+            throw new ApplicationException("This email is already registered; enter its password to apply as a partner.");
 
         // Save partner files
 

@@ -54,11 +54,15 @@ public class AccountTests : IClassFixture<ApiFactory>
     }
 
     [Fact]
-    public async Task Registering_again_while_pending_updates_and_a_weak_password_is_refused()
+    public async Task Registering_again_while_pending_updates_only_with_the_password_and_a_weak_password_is_refused()
     {
         await Register("again@example.com", "First Name");
         var again = await Register("again@example.com", "Second Name");
         Assert.Contains("updated", await again.Content.ReadAsStringAsync());
+        Assert.Equal("Second Name", (await Partner("again@example.com")).DisplayName);
+
+        var stranger = await Register("again@example.com", "Stranger", password: "Oth3r-pass");
+        Assert.Equal(HttpStatusCode.BadRequest, stranger.StatusCode);
         Assert.Equal("Second Name", (await Partner("again@example.com")).DisplayName);
 
         var weak = await Register("weak@example.com", "Weak", password: "weak");
