@@ -27,8 +27,8 @@ public class EventController : ControllerBase
     {
         try
         {
-            var createdProvider = await _eventService.AddEventAsync(model);
-            return Ok(createdProvider);
+            var createdEvent = await _eventService.AddEventAsync(model);
+            return Ok(createdEvent);
         }
         catch (Exception ex)
         {
@@ -37,9 +37,9 @@ public class EventController : ControllerBase
     }
     
     [HttpGet]
-    public async Task<ActionResult<PagedList<EventDto>>> GetAllEvents([FromQuery] EventParams contactParams)
+    public async Task<ActionResult<PagedList<EventDto>>> GetAllEvents([FromQuery] EventParams eventParams)
     {
-        var events = await _eventService.GetAllEventsAsync(contactParams);
+        var events = await _eventService.GetAllEventsAsync(eventParams);
         return Ok(events);
     }
     

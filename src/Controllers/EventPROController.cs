@@ -27,8 +27,8 @@ public class EventPROController : ControllerBase
     {
         try
         {
-            var createdProvider = await _eventService.AddEventPROAsync(model);
-            return Ok(createdProvider);
+            var createdEvent = await _eventService.AddEventPROAsync(model);
+            return Ok(createdEvent);
         }
         catch (Exception ex)
         {
@@ -37,9 +37,9 @@ public class EventPROController : ControllerBase
     }
     
     [HttpGet]
-    public async Task<ActionResult<PagedList<EventPRODto>>> GetAllEvents([FromQuery] EventPROParams contactParams)
+    public async Task<ActionResult<PagedList<EventPRODto>>> GetAllEvents([FromQuery] EventPROParams eventParams)
     {
-        var events = await _eventService.GetAllEvents(contactParams);
+        var events = await _eventService.GetAllEvents(eventParams);
         return Ok(events);
     }
     
