@@ -18,7 +18,8 @@ namespace API.Services
         {
             // RefundRequest is included twice because each ThenInclude branches from its own
             // Include; one chain cannot load both CreatedBy and UpdatedBy.
-            var to = await _context.refundRequestClient
+            // Null when no row matches the id.
+            return await _context.refundRequestClient
             .Include(x => x.RefundRequest)
                  .ThenInclude(r => r.CreatedBy)
             .Include(x => x.RefundRequest)
@@ -26,9 +27,6 @@ namespace API.Services
             .Include(x => x.Client)
                 .ThenInclude(c => c.Booking)
             .FirstOrDefaultAsync(r => r.Id == id);
-
-            // Null when no row matches the id.
-            return to;
         }
     }
 }
