@@ -111,10 +111,7 @@ namespace API.Controllers
                 return BadRequest("Failed to generate barcode.");
             }
 
-            var paymentUpdatedBy = booking.UpdatePaymentId;
-            var create = booking.CreatedBy;
-
-            var pdf = GenerateInvoicePdf(booking, barcodeBytes, backgroundBytes, paidStampBytes, isPaid, paymentUpdatedBy, create);
+            var pdf = GenerateInvoicePdf(booking, barcodeBytes, backgroundBytes, paidStampBytes, isPaid, booking.UpdatePaymentId, booking.CreatedBy);
 
             return File(pdf, "application/pdf", $"invoice_{booking.BookingCode}.pdf");
         }
@@ -145,7 +142,7 @@ namespace API.Controllers
                 .AlignCenter();
         }
 
-        private byte[] GenerateInvoicePdf(ResortBookingDetailsDto booking, byte[] barcodeBytes, byte[] backgroundBytes, byte[] paidStampBytes, bool isPaid, string paymentUpdatedBy, string create)
+        private byte[] GenerateInvoicePdf(ResortBookingDetailsDto booking, byte[] barcodeBytes, byte[] backgroundBytes, byte[] paidStampBytes, bool isPaid, string paymentUpdatedBy, string createdBy)
         { using var stream = new MemoryStream();try { QuestPDF.Settings.License = LicenseType.Community; QuestPDF.Fluent.Document.Create(container => { container.Page(page => { 
                             page.Size(PageSizes.A4); 
                             page.Margin(1, Unit.Centimetre); 
@@ -272,7 +269,7 @@ namespace API.Controllers
                                         column.Item().Text("Account Name: HARBOR LINE TOURS L.L.C"); column.Item().Text("Account Number: 00000000000");
                                         column.Item().Text("IBAN: AE000000000000000000000");
                                         column.Item().Text("SWIFT Code: WIOBAEDXXX");
-                                        column.Item().PaddingTop(40).Text("Created By: " + (create ?? "System")).Bold();
+                                        column.Item().PaddingTop(40).Text("Created By: " + (createdBy ?? "System")).Bold();
                                         
                                         
                                         if (isPaid) { column.Item().Text("Collected By: " + (paymentUpdatedBy ?? "Online payment by customer")).Bold(); }
@@ -325,7 +322,7 @@ namespace API.Controllers
                 .AlignMiddle()
                 .AlignCenter();
         }
-        private static byte[] GenerateBarcode(string InvoiceNo)
+        private static byte[] GenerateBarcode(string invoiceNo)
             {
                 var barcodeWriter = new ZXing.BarcodeWriterPixelData
                 {
@@ -338,7 +335,7 @@ namespace API.Controllers
                     }
                 };
 
-                var barcode = barcodeWriter.Write(InvoiceNo ?? "N/A");
+                var barcode = barcodeWriter.Write(invoiceNo ?? "N/A");
 
                 using (var image = SixLabors.ImageSharp.Image.LoadPixelData<SixLabors.ImageSharp.PixelFormats.Rgba32>(
                            barcode.Pixels,
